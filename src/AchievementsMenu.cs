@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AchievementsMenu : MonoBehaviour
+{
+    public void CloseAchievementsMenu()
+    {
+        GetComponent<Animator>().SetBool("Enabled", false);
+    }
+}

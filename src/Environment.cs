@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public enum Environment { DEVELOPMENT, PRODUCTION }

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+
+public static class GameConstants
+{
+    public static Environment currentEnvironment = Environment.PRODUCTION;
+}

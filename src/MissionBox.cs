@@ -1,0 +1,95 @@
+using UnityEngine;
+using UnityEngine.UI;
+public class MissionBox : MonoBehaviour
+{
+    public MissionManager missionManager;
+    public Text missionText;
+    public Text rewardNumberText;
+    public Text claimText;
+    public Animator animator;
+    public AudioSource claimSound;
+    public Button skipMissionButton;
+
+    Mission followedMission;
+
+    public void SetMissionText(Mission mission)
+    {
+        followedMission = mission;
+
+        string missionString = string.Empty;
+
+        switch (mission.missionType)
+        {
+            case MissionType.DISTANCE:
+                missionString = "SWING FOR {0}M";
+                break;
+             
+            case MissionType.AIRTIME:
+                missionString = "GET {0} SECOND(S) OF AIRTIME";
+                break;
+
+            case MissionType.LAVATIME:
+                missionString = "BE IN LAVA FOR {0} SECOND(S)";
+                break;
+
+            case MissionType.BROKENCIRCLES:
+                missionString = "BREAK THROUGH {0} CIRCLES";
+                break;
+
+            case MissionType.COLLECTEDCOINS:
+                missionString = "COLLECT {0} COINS";
+                break;
+
+            case MissionType.FIRETIME:
+                missionString = "STAY ON FIRE FOR {0} SECONDS";
+                break;
+
+            case MissionType.MAXVELOCITY:
+                missionString = "REACH A VELOCITY OF {0} MPH";
+                break;
+
+            case MissionType.SPECIALPICKUP:
+                missionString = "COLLECT {0} RAINBOW COIN";
+                break;  
+
+            case MissionType.HIGHSPEED:
+                missionString = "GO FAST FOR {0} SECOND(S)";
+                break;
+
+            case MissionType.BOUNCEONJELLY:
+                missionString = "BOUNCE ON JELLY {0} TIME(S)";
+                break;
+        }
+        
+        missionText.text = string.Format(missionString, mission.targetValue.ToString());
+        rewardNumberText.text = mission.missionReward.ToString();
+        claimText.text = "CLAIM " + mission.missionReward.ToString();
+        animator.SetBool("Complete", mission.missionComplete);
+
+        skipMissionButton.interactable = !mission.missionComplete;
+
+        if (mission.missionClaimed)
+        {   
+            animator.SetBool("Claimed", true);
+        }
+    }
+
+    public void OnClaim()
+    {
+        if (followedMission.missionComplete)
+        {
+            missionManager.OnMissionClaimed(followedMission);
+            claimSound.Play();
+            GameManager.Instance.coinsUI.ClaimCoins(followedMission.missionReward);
+            animator.SetTrigger("Claim");
+            animator.SetBool("Claimed", true);
+            missionManager.startMenu.UpdateClaimIndicator();
+            skipMissionButton.interactable = false;
+        }
+    }
+
+    public void SkipMission()
+    {
+        missionManager.SkipMission(followedMission);
+    }
+}
