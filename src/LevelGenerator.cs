@@ -41,6 +41,7 @@ public class LevelGenerator : MonoBehaviour
         {
             Destroy(go);
         }
+        currentLevelPieces.Clear();
 
         currentLevelPieces.Enqueue(Instantiate(easyLevelPieces[Random.Range(0, easyLevelPieces.Count)], new Vector3(nextPlayerGate, 0, 0), Quaternion.identity));
         currentLevelPieces.Enqueue(Instantiate(easyLevelPieces[Random.Range(0, easyLevelPieces.Count)], new Vector3(nextPlayerGate - 20, 0, 0), Quaternion.identity));
