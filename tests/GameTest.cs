@@ -62,4 +62,21 @@ public abstract class GameTest : IDisposable
     {
         Run("click Play", "wait 3.1");
     }
+
+    // Relaunches with missions of these IDs saved today in slots 1 to 3.
+    protected static void LaunchWithMissions(params int[] ids)
+    {
+        for (int i = 0; i < ids.Length; i++)
+        {
+            PlayerPrefs.SetInt("Mission" + (i + 1) + "ID", ids[i]);
+        }
+        PlayerPrefs.Save();
+        Engine.NewWorld();
+        Scenes.Launch();
+    }
+
+    protected static void Die()
+    {
+        Run("touch Spikes", "wait 0.5");
+    }
 }
