@@ -40,7 +40,7 @@ public abstract class GameTest : IDisposable
 
     protected static GameObject Find(string name)
     {
-        return Commands.Named(name).First();
+        return Commands.Named(name).FirstOrDefault();
     }
 
     protected static string Text(string name)
