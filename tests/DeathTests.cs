@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -9,22 +10,21 @@ public class DeathTests : GameTest
     {
         LaunchWithMissions(1, 2, 3);
         Play();
-        Run("fly 10 0 1");
+        Run("fly 20 0 5");
         Die();
         Assert.NotNull(Find("Death Burst"));
         Assert.NotEqual(new Vector3(0, 0, 0), GameManager.Instance.GameCamera.transform.localPosition);
         Assert.Equal((1f, 0f), (Get<RetryMenu>().CanvasGroup.alpha, Get<StartMenu>().mainMenuCanvasGroup.alpha));
 
-        Run("fly 10 0 1");
-        Assert.Equal(3, Player.transform.position.x, 1);
         Run("click Continue", "wait 0.5");
         Assert.Contains("[ads] playing ad rewardedVideo", output.ToString());
         Assert.True(Player.isActiveAndEnabled);
         Assert.Contains(Get<LevelGenerator>().currentLevelPieces, p => p.transform.position.x == Player.transform.position.x);
         Run("wait 2.6");
         Assert.Equal((10f, 4f), (Player.rb2D.velocity.x, Player.rb2D.velocity.y));
-        Run("fly 10 0 0.5");
-        Assert.True(Get<MissionManager>().activeMissions[0].currentValue > 20);
+        Run("fly 20 0 6", "touch Lava Surface", "wait 1.1");
+        Assert.True(Get<MissionManager>().activeMissions[2].missionComplete);
+        Assert.Equal(5, Commands.Named("Easy").Count() + Commands.Named("Medium").Count());
 
         Die();
         Assert.Equal((0f, 1f), (Get<RetryMenu>().CanvasGroup.alpha, Get<StartMenu>().mainMenuCanvasGroup.alpha));

@@ -32,7 +32,7 @@ public class MissionTests : GameTest
         Play();
         Run("fly 20 0 3");
         Die();
-        Run("click No Thanks", "click Missions", "click Claim 2", "wait 2");
+        Run("click No Thanks", "wait 1.2", "click Missions", "click Claim 2", "wait 2");
         Assert.Equal("0", Text("Total Coins"));
         Assert.True(Find("Claims Indicator").activeSelf);
         Run("click Skip 1");
