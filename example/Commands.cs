@@ -34,7 +34,7 @@ public static class Commands
                 case "fly": Fly(Number(words[1]), Number(words[2]), Number(words[3])); break;
                 case "touch": Touch(rest, true); break;
                 case "leave": Touch(rest, false); break;
-                case "wait": Wait(Number(words[1])); break;
+                case "wait": Wait(Number(words[1])); Console.WriteLine("waited " + words[1] + " s"); break;
                 case "show": Show(); break;
                 case "find": Find(rest); break;
                 case "quit": Engine.Quit(); return false;

@@ -268,7 +268,7 @@ public static class Scenes
         GameObject menu = Make("Options Menu");
         OptionsMenu optionsMenu = menu.AddComponent<OptionsMenu>();
         menu.AddComponent<Animator>();
-        optionsMenu.audioMixer = new AudioMixer("SFX_Volume", "BGM_Volume");
+        optionsMenu.audioMixer = new AudioMixer("SFX_Volume", "BGM_Volume") { name = "Mixer" };
         optionsMenu.sfxSlider = Make("SFX", menu).AddComponent<Slider>();
         optionsMenu.sfxSlider.onValueChanged.AddListener(optionsMenu.ChangeSFX);
         optionsMenu.bgmSlider = Make("BGM", menu).AddComponent<Slider>();
