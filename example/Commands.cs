@@ -58,6 +58,12 @@ public static class Commands
         return Engine.Objects.Where(g => g.name.StartsWith(prefix, StringComparison.Ordinal));
     }
 
+    // The first active UI control of this type on an object of exactly this name.
+    static T Control<T>(string name) where T : Component
+    {
+        return Engine.Objects.Where(g => g.name == name).Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null);
+    }
+
     public static void Wait(float seconds)
     {
         for (int i = 0; i < Math.Round(seconds * 60); i++)
@@ -68,7 +74,7 @@ public static class Commands
 
     static void Click(string name)
     {
-        Button button = Named(name).Where(g => g.name == name).Select(g => g.GetComponent<Button>()).FirstOrDefault(b => b != null);
+        Button button = Control<Button>(name);
         if (button == null || !button.interactable)
         {
             Console.WriteLine(button == null ? "no active button '" + name + "'" : "'" + name + "' can't be clicked");
@@ -81,7 +87,7 @@ public static class Commands
 
     static void Slide(string name, float value)
     {
-        Slider slider = Named(name).Where(g => g.name == name).Select(g => g.GetComponent<Slider>()).FirstOrDefault(s => s != null);
+        Slider slider = Control<Slider>(name);
         if (slider == null)
         {
             Console.WriteLine("no active slider '" + name + "'");
