@@ -175,7 +175,6 @@ public static class Scenes
         GameObject camera = Make("Main Camera", Make("Camera Rig"));
         camera.transform.parent.localPosition = new Vector3(0, 0, -10);
         CameraMovement cameraMovement = camera.transform.parent.gameObject.AddComponent<CameraMovement>();
-        cameraMovement.Xoffset = 0.2f;
         camera.AddComponent<Camera>();
         camera.AddComponent<SimpleLUT>();
         camera.AddComponent<CameraHueShift>();

@@ -13,6 +13,6 @@ public class CameraMovement : MonoBehaviour
 
     private void FixedUpdate()
     {
-        transform.position = new Vector3(Mathf.Lerp(transform.position.x, target.transform.position.x,Time.deltaTime * 4) + Xoffset, startOffset.y, startOffset.z);
+        transform.position = new Vector3(Mathf.Lerp(transform.position.x, target.transform.position.x + Xoffset,Time.deltaTime * 4), startOffset.y, startOffset.z);
     }
 }

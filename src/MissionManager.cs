@@ -310,6 +310,9 @@ public class MissionManager : MonoBehaviour
             PlayerPrefs.SetFloat("Mission" + missionNumberString + "CurrentValue", 0);
             PlayerPrefs.SetInt("Mission" + missionNumberString + "Complete", 0);
             PlayerPrefs.SetInt("Mission" + missionNumberString + "Claimed", 0);
+            tempMission.currentValue = 0;
+            tempMission.missionComplete = false;
+            tempMission.missionClaimed = false;
             tempMission.saveSlot = i;
             activeMissions.Add(tempMission);
         }

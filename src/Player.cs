@@ -108,6 +108,7 @@ public class Player : MonoBehaviour {
         highSpeedTime = 0;
         StopSlowMo();
         bounceOnJelly = 0;
+        coinsCollected = 0;
     }
 
     public void ResumeGameplay()
@@ -180,6 +181,12 @@ public class Player : MonoBehaviour {
                 swipeEffect.transform.forward = new Vector3(-swipeDir.x, -swipeDir.y, 0f).normalized;
                 swipeEffect.Play();
             }
+            swipeDir = Vector2.zero;
+        }
+
+        if (Input.GetMouseButtonDown(0))
+        {
+            prevTouchPos = GameManager.Instance.GameCamera.GetComponent<Camera>().ScreenToWorldPoint(Input.mousePosition);
         }
 
         if (Input.GetMouseButton(0))
@@ -253,6 +260,7 @@ public class Player : MonoBehaviour {
             if(shieldActive)
             {
                 currentShieldHP--;
+                StopSlowMo();
                 slowMoRoutine = StartCoroutine(SlowMotionEffect());
                 
                 if (currentShieldHP <= 0)

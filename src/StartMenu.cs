@@ -178,6 +178,7 @@ public class StartMenu : MonoBehaviour
 
     public void Play()
     {
+        achievementsAnimator.SetBool("Enabled", false);
         missionMenuAnimator.SetBool("Enabled", false);
         optionsMenuAnimator.SetBool("Enabled", false);
         storeMenuAnimator.SetBool("Enabled", false);

@@ -77,5 +77,8 @@ public class LaunchTests : GameTest
 
         Run("click Store", "click Close Store", "click Options", "click Close Options", "click Missions", "click Back");
         Assert.DoesNotContain(new[] { menu.storeMenuAnimator, menu.optionsMenuAnimator, menu.missionMenuAnimator }, a => a.GetBool("Enabled"));
+
+        Run("click Achievements", "click Play");
+        Assert.False(menu.achievementsAnimator.GetBool("Enabled"));
     }
 }

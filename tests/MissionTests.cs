@@ -23,6 +23,11 @@ public class MissionTests : GameTest
         completeAnimator.parameters.Clear();
         Run("touch Jelly");
         Assert.Empty(completeAnimator.parameters);
+
+        Die();
+        Run("click No Thanks", "wait 1.2");
+        Play();
+        Assert.Equal(0, manager.activeMissions.Single(m => m.missionType == MissionType.COLLECTEDCOINS).currentValue);
     }
 
     [Fact]

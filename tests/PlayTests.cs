@@ -43,6 +43,12 @@ public class PlayTests : GameTest
         Run("swipe 600 300");
         Assert.True(Player.swipeEffect.isPlaying && Player.swipeSound.isPlaying);
         Assert.True(Player.rb2D.velocity.magnitude > 5);
+
+        // Neither a space release after that swipe nor a still tap after the camera moved gives a push.
+        Run("fly 10 0 1", "press", "release");
+        Assert.Equal(new Vector2(10, 0), Player.rb2D.velocity);
+        Run("fly 10 0 1", "swipe 0 0");
+        Assert.Equal(new Vector2(10, 0), Player.rb2D.velocity);
     }
 
     [Fact]
