@@ -86,7 +86,6 @@ namespace UnityEngine
 
         public static Color Lerp(Color from, Color to, float t)
         {
-            t = Mathf.Clamp01(t);
             return new Color(Mathf.Lerp(from.r, to.r, t), Mathf.Lerp(from.g, to.g, t), Mathf.Lerp(from.b, to.b, t), Mathf.Lerp(from.a, to.a, t));
         }
 
