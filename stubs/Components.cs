@@ -241,7 +241,6 @@ namespace UnityEngine
             }
 
             public int maxParticles { get { return system.maxParticles; } set { system.maxParticles = value; } }
-            public float duration { get { return system.duration; } set { system.duration = value; } }
             public bool loop { get { return system.loop; } set { system.loop = value; } }
             public bool playOnAwake { get { return system.playOnAwake; } set { system.playOnAwake = value; } }
         }
